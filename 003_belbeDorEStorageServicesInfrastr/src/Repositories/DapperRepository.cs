@@ -1,7 +1,6 @@
 using System.Data;
 using System.Data.SQLite;
 using belbeDor.EStorage.Services.Application.Common.Interfaces;
-using belbeDor.EStorage.Services.Domain.Enums;
 using belbeDor.EStorage.Services.Domain.Models;
 
 namespace belbeDor.EStorage.Services.Infrastructure.Repositories;
