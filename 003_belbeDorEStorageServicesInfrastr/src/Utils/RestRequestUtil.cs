@@ -59,11 +59,16 @@ public static class RestRequestUtil
                 ErrorMessage = "Response Deserialize Edilemedi."
             };
         }
-        // On a failed call the body is read as ExceptionResponse; a body that is not such JSON
-        // makes DeserializeObject throw rather than reach the raw-content fallback.
-        var parsedError = response.Content != null
-            ? JsonConvert.DeserializeObject<ExceptionResponse>(response.Content)
-            : null;
+        // On a failed call the body is read as ExceptionResponse; a body that Newtonsoft can't
+        // read falls through to the raw-content fallback.
+        ExceptionResponse? parsedError = null;
+        try
+        {
+            parsedError = response.Content != null
+                ? JsonConvert.DeserializeObject<ExceptionResponse>(response.Content)
+                : null;
+        }
+        catch (JsonException) { }
         if (parsedError != null)
         {
             return new GeneralResponse<T>
