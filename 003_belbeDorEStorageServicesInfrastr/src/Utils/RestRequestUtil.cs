@@ -28,11 +28,11 @@ public static class RestRequestUtil
                 };
             }
 
-            if (response.Content != null)
+            if (!string.IsNullOrWhiteSpace(response.Content))
             {
                 // Newtonsoft is tried before System.Text.Json, so a body one of them can read
-                // still succeeds; a literal JSON null from both falls through to the failure
-                // result.
+                // still succeeds; a literal JSON null from both, like an empty body, falls through
+                // to the failure result.
                 parsedContent = JsonConvert.DeserializeObject<T>(response.Content);
                 if (parsedContent != null)
                 {

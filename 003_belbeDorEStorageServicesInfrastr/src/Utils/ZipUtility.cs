@@ -49,9 +49,9 @@ public static class ZipUtility
 
             string filePath = Path.Combine(FilePath, fileName + ".zip");
             string? directory = Path.GetDirectoryName(filePath);
-            // Creates the target folder on first use; an existing file of the same name is
-            // overwritten.
-            if (!Directory.Exists(directory)) Directory.CreateDirectory(directory!);
+            // Creates the target folder on first use (an empty FilePath writes to the current
+            // folder); an existing file of the same name is overwritten.
+            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory)) Directory.CreateDirectory(directory);
             File.WriteAllBytes(filePath, memoryStream.ToArray());
         }
         return Task.CompletedTask;
