@@ -45,8 +45,7 @@ public class AccountingService : IAccountingService
         // rebuilding the client.
         request.AddHeader("Authorization", "Bearer " + configuration["AccountingSettings:ApiKey"]);
 
-        var result = (await client.ExecuteAsync<List<CompanyResponse>>(request)).Parse();
-        return result;
+        return (await client.ExecuteAsync<List<CompanyResponse>>(request)).Parse();
     }
     public async Task<GeneralResponse<List<CreditResponse>>> GetAccountingCompanyCreditAsync(string TaxNumber)
     {
@@ -57,8 +56,7 @@ public class AccountingService : IAccountingService
         request.AddHeader("Content-Type", "application/json");
         request.AddHeader("Authorization", "Bearer " + configuration["AccountingSettings:ApiKey"]);
 
-        var result = (await client.ExecuteAsync<List<CreditResponse>>(request)).Parse();
-        return result;
+        return (await client.ExecuteAsync<List<CreditResponse>>(request)).Parse();
     }
     public async Task<GeneralResponse<bool>> SendFileBase64PostAsync(string Base64String, string TaxNumber,string FileName)
     {
@@ -73,8 +71,7 @@ public class AccountingService : IAccountingService
             FileName= FileName,
             TaxNumber= TaxNumber
         }), DataFormat.Json);
-        var result = (await client.ExecuteAsync<bool>(request)).Parse();
-        return result;
+        return (await client.ExecuteAsync<bool>(request)).Parse();
     }
 
     public async Task<GeneralResponse<bool>> SendFilePostAsync(string Path, string TaxNumber)
@@ -86,7 +83,6 @@ public class AccountingService : IAccountingService
         request.AddHeader("Content-Type", "multipart/form-data");
         request.AddHeader("Authorization", "Bearer " + configuration["AccountingSettings:ApiKey"]);
         request.AddFile("File", Path, "application/zip");
-        var result = (await client.ExecuteAsync<bool>(request)).Parse();
-        return result;
+        return (await client.ExecuteAsync<bool>(request)).Parse();
     }
 }

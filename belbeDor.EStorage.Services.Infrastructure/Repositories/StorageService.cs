@@ -40,7 +40,6 @@ public class StorageService : IStorageService
             ZIPFileBase64 = Base64String,
             FileName = FileName,
         }), DataFormat.Json);
-        var result = (await client.ExecuteAsync<bool>(request)).Parse();
-        return result;
+        return (await client.ExecuteAsync<bool>(request)).Parse();
     }
 }

@@ -39,7 +39,7 @@ public static class RestRequestUtil
                     return new GeneralResponse<T>
                     {
                         IsSuccess = true,
-                        Content = parsedContent!
+                        Content = parsedContent
                     };
                 }
 
@@ -49,7 +49,7 @@ public static class RestRequestUtil
                     return new GeneralResponse<T>
                     {
                         IsSuccess = true,
-                        Content = parsedContent!
+                        Content = parsedContent
                     };
                 }
             }
