@@ -34,7 +34,7 @@ public static class ZipUtility
     /// Unlike the in-memory overload, this appends ".xml" to the entry and ".zip" to the file, and
     /// runs synchronously despite returning a Task.
     /// </summary>
-    public static Task AddZipAsync(byte[] xml, string fileName, string FilePath)
+    public static Task AddZipAsync(byte[] xml, string fileName, string FolderPath)
     {
 
         using (var memoryStream = new MemoryStream())
@@ -47,9 +47,9 @@ public static class ZipUtility
                 }
             }
 
-            string filePath = Path.Combine(FilePath, fileName + ".zip");
+            string filePath = Path.Combine(FolderPath, fileName + ".zip");
             string? directory = Path.GetDirectoryName(filePath);
-            // Creates the target folder on first use (an empty FilePath writes to the current
+            // Creates the target folder on first use (an empty FolderPath writes to the current
             // folder); an existing file of the same name is overwritten.
             if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory)) Directory.CreateDirectory(directory);
             File.WriteAllBytes(filePath, memoryStream.ToArray());
